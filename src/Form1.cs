@@ -85,14 +85,11 @@ namespace TallXSCalc {
             double beltSpeed = 0d;
             double lineTime = 0d;
             double lineRate = 0d;
-            // A failed parse stops the rest from being read, so later fields stay 0; a zero line
+            // Each box is read on its own and one that does not parse counts as 0; a zero line
             // time or rate then gives infinity or NaN below.
-            try {
-                beltSpeed = Convert.ToDouble(BeltSpeed.Text);
-                lineTime = Convert.ToDouble(LineTime.Text);
-                lineRate = Convert.ToDouble(LineRate.Text);
-            } catch {
-            }
+            double.TryParse(BeltSpeed.Text, out beltSpeed);
+            double.TryParse(LineTime.Text, out lineTime);
+            double.TryParse(LineRate.Text, out lineRate);
 
             double pitch = 0.4;
             if (DetectorPitch.SelectedIndex == 1) {

@@ -53,6 +53,16 @@ namespace TallXSCalc.Tests {
         }
 
         [Fact]
+        public void TypedLineRateIsKeptWhileBeltSpeedIsEmpty() {
+            using (Form1 form = Open(0, 1)) {
+                Box(form, "BeltSpeed").Text = "";
+                Box(form, "LineRate").Text = "781";
+                Assert.Equal("29", Box(form, "BeltSpeed").Text);
+                Assert.Equal("1280", Box(form, "LineTime").Text);
+            }
+        }
+
+        [Fact]
         public void ChosenPitchRecomputesFromBeltSpeed() {
             using (Form1 form = Open(0, 1)) {
                 Combo(form, "DetectorPitch").SelectedIndex = 2;
