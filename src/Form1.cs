@@ -42,20 +42,20 @@ namespace TallXSCalc {
         }
 
         private void SpeedUnit_SelectedIndexChanged(object sender, EventArgs e) {
-            int speed = 0;
+            double speed = 0;
             try {
-                speed = Convert.ToInt32(BeltSpeed.Text);
+                speed = Convert.ToDouble(BeltSpeed.Text);
             } catch {
             }
             // The text still holds the value in the previous unit, so it is converted to the newly
-            // chosen one and truncated to a whole number; an empty or unparsable entry is left
+            // chosen one and rounded to a whole number; an empty or unparsable entry is left
             // alone.
             if (speed != 0) {
                 if (SpeedUnit.SelectedIndex == 0) {
                     // Feet to meters: 100 ft/min becomes 30 m/min.
-                    BeltSpeed.Text = ((int)(0.3048 * speed)).ToString();
+                    BeltSpeed.Text = ((int)Math.Round(0.3048 * speed)).ToString();
                 } else if (SpeedUnit.SelectedIndex == 1) {
-                    BeltSpeed.Text = ((int)(3.280839 * speed)).ToString();
+                    BeltSpeed.Text = ((int)Math.Round(3.280839 * speed)).ToString();
                 }
             }
             TallXSCalc.Properties.Settings.Default["SpeedUnit"] = SpeedUnit.SelectedIndex;
@@ -85,8 +85,8 @@ namespace TallXSCalc {
             double beltSpeed = 0d;
             double lineTime = 0d;
             double lineRate = 0d;
-            // Each box is read on its own and one that does not parse counts as 0; a zero line
-            // time or rate then gives infinity or NaN below.
+            // Each box is read on its own and one that does not parse counts as 0; a zero belt
+            // speed or line time then gives infinity or NaN below.
             double.TryParse(BeltSpeed.Text, out beltSpeed);
             double.TryParse(LineTime.Text, out lineTime);
             double.TryParse(LineRate.Text, out lineRate);
@@ -129,6 +129,10 @@ namespace TallXSCalc {
                 return;
             }
             if (sender == LineRate) {
+                // A line rate cleared or zeroed while editing leaves the other boxes as they are.
+                if (lineRate == 0) {
+                    return;
+                }
                 lineTime = 1e6 / lineRate;
                 beltSpeed = pitch * 1e6 / lineTime;
                 BeltSpeed.TextChanged -= BeltSpeed_TextChanged;
